@@ -1045,7 +1045,7 @@ public class Generator4
 		signum += "</font>";
 		// The banner is written with single quotes and turned into double quotes here.
 		signum = signum.Replace("'", "\"");
-		if (Utils.Options2.ElementOptions.Edition == Utils.Options2.ElementOptions.EditionAll.Trial)
+		if (ElementOptions.Edition == Edition.Trial)
 		{
 			html+=  signum;
 		}

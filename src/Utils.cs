@@ -14,6 +14,7 @@ using System.Xml;
 public class Utils
 {
 	public enum FileExtensions { None, Html, Txt, Doc };
+	public enum ImageIndex { Default, Structure, Txt, Doc, Html, Root, Error };
 	public delegate void MouseStatusEvent(string status);
 
 	public static MouseStatusEvent MouseStatus;

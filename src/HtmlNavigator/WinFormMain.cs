@@ -865,14 +865,14 @@ namespace HtmlNavigator
 
 		private void WinFormMain_HelpRequested(object sender, HelpEventArgs hlpevent)
 		{
-			Help.ShowHelp(this, HtmlNavigator.Utils.MyDirectory() + "HtmlNavigator.chm");
+			Help.ShowHelp(this, Utils.MyDirectory() + "HtmlNavigator.chm");
 			// Marking the request handled keeps it from being passed on further.
 			hlpevent.Handled = true;
 		}
 
 		private void menuItem8_Click(object sender, System.EventArgs e)
 		{
-			Help.ShowHelp(this, HtmlNavigator.Utils.MyDirectory() + "HtmlNavigator.chm");
+			Help.ShowHelp(this, Utils.MyDirectory() + "HtmlNavigator.chm");
 		}
 
 		private void buttonBmpToGif_DragOver(object sender, System.Windows.Forms.DragEventArgs e)
