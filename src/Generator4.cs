@@ -114,7 +114,7 @@ public class Generator4
 			// resolve to that page.
 			if (!(directory.EndsWith("\\")) && !(directory.EndsWith("/")))
 			{
-				directory += "\\";
+				directory += Path.DirectorySeparatorChar;
 			}
 			directory += "index.html";
 			foreach(XmlNode xmlNodePage in xmlNodeListPage)

@@ -796,6 +796,8 @@ public class Utils
 	public static bool IsAbsoluteFilename(string filename)
 	{
 		filename = BackSlashFilename(filename);
+		// A path rooted at this system's separator, "/tmp/a.html" where that is '/', is absolute.
+		if (Path.DirectorySeparatorChar == '/' && filename.StartsWith("/")) return true;
 		
 		Uri baseA = new Uri("http://www.test_A.com");
 		Uri fileA = new Uri(baseA, filename);
@@ -809,6 +811,8 @@ public class Utils
 	public static bool IsAbsoluteDirectory(string directory)
 	{
 		directory = BackSlashDirectory(directory);
+		// A path rooted at this system's separator, "/tmp/a.html" where that is '/', is absolute.
+		if (Path.DirectorySeparatorChar == '/' && directory.StartsWith("/")) return true;
 		
 		Uri baseA = new Uri("http://www.test_A.com");
 		Uri dirA = new Uri(baseA, directory);
@@ -870,10 +874,10 @@ public class Utils
 
 		// files in root \file.txt return a blank "\file.txt"
 		// remove it
-		if (uriStr.Length > 0 && uriStr.Substring(0, 1) == "\\") uriStr = uriStr.Substring(1);
+		if (uriStr.Length > 0 && uriStr[0] == Path.DirectorySeparatorChar) uriStr = uriStr.Substring(1);
 
 		// add back slash, if not already needed
-		if (uriStr != "\\") uriStr = BackSlashDirectory(uriStr);
+		if (uriStr != Path.DirectorySeparatorChar.ToString()) uriStr = BackSlashDirectory(uriStr);
 		return	uriStr;
 	}
 	
@@ -1069,8 +1073,12 @@ public class Utils
 		// http://www.server.com/cc/file.txt
 		// http://www.server.com/file.txt
 
-		Uri uri = new Uri(new Uri("http://www.test.com"), path, true);
+		// The base lies some folders deep, so leading ".." segments are kept and not swallowed
+		// by the host's root: "../cc/file.txt" stays "..\cc\file.txt".
+		Uri uriBase = new Uri("http://www.test.com/1/2/3/4/5/6/7/8/");
+		Uri uri = new Uri(uriBase, path, true);
 		string filename = uri.LocalPath;
+		if (uri.Host == uriBase.Host) filename = Uri.UnescapeDataString(uriBase.MakeRelativeUri(uri).OriginalString);
 
 		filename = filename.Replace("/", "\\");
 		// LocalPath always starts with "/", so dropping the first separator keeps the result
@@ -1088,7 +1096,7 @@ public class Utils
 			string lastChar = directory.Substring(directory.Length - 1, 1);
 			if (lastChar != "\\" && lastChar != "/")
 			{
-				directory = directory + "\\";
+				directory = directory + Path.DirectorySeparatorChar;
 			}
 		}
 		return	directory;
