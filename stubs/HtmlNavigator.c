@@ -55,7 +55,7 @@ char *Color8(const char *fileName)
 {
 	char *output = malloc(strlen(fileName) + 6);
 	sprintf(output, "BMP3:%s", fileName);
-	char *const argv[] = {"convert", (char *)fileName, "-colors", "256", "-type", "Palette", output, NULL};
+	char *const argv[] = {"convert", (char *)fileName, "-colors", "256", "-type", "Palette", "-compress", "None", output, NULL};
 	char *result = Run(argv);
 	free(output);
 	return result;

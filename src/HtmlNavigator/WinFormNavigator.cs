@@ -1626,9 +1626,10 @@ namespace HtmlNavigator
 				}
 				
 				// Looking if Text in Dump has been modified.
-				bool b1 = (textBox != null && textBox.Modified) || (checkBox != null);
-				// A CheckBox has no Modified flag, so any validation of one counts as a change.
-				// Its text stays empty.
+				bool b1 = (textBox != null && textBox.Modified) || (checkBox != null && checkBox.Checked != this.ElementStructure.FtpPasswordSaveFlag.ValueNativeBool);
+				// A CheckBox has no Modified flag, so it counts as a change when it differs from
+				// the stored flag; closing validates every child, changed or not. Its text stays
+				// empty.
 				if (b1 == true)
 				{
 					this.Modified = true;
