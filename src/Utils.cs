@@ -1073,9 +1073,9 @@ public class Utils
 		// http://www.server.com/cc/file.txt
 		// http://www.server.com/file.txt
 
-		// The base lies some folders deep, so leading ".." segments are kept and not swallowed
+		// The base lies many folders deep, so leading ".." segments are kept and not swallowed
 		// by the host's root: "../cc/file.txt" stays "..\cc\file.txt".
-		Uri uriBase = new Uri("http://www.test.com/1/2/3/4/5/6/7/8/");
+		Uri uriBase = new Uri("http://www.test.com/" + new StringBuilder().Insert(0, "x/", 64));
 		Uri uri = new Uri(uriBase, path, true);
 		string filename = uri.LocalPath;
 		if (uri.Host == uriBase.Host) filename = Uri.UnescapeDataString(uriBase.MakeRelativeUri(uri).OriginalString);

@@ -60,9 +60,9 @@ static class Ui
 	}
 
 	/// <summary>
-	/// Answers the next modal window of type T once it shows.
+	/// Answers the next modal window of type T (and caption, where given) once it shows.
 	/// </summary>
-	public static void OnDialog<T>(Action<T> answer) where T : Form
+	public static void OnDialog<T>(Action<T> answer, string caption = null) where T : Form
 	{
 		System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
 		timer.Interval = 100;
@@ -70,7 +70,7 @@ static class Ui
 		{
 			foreach (Form form in Application.OpenForms)
 			{
-				if (form is T && form.Visible)
+				if (form is T && form.Visible && (caption == null || form.Text == caption))
 				{
 					timer.Stop();
 					answer((T)form);
@@ -81,9 +81,12 @@ static class Ui
 		timer.Start();
 	}
 
+	/// <summary>
+	/// Clicks a button of the window, also one on a tab page that is not shown.
+	/// </summary>
 	public static void Click(Control parent, string buttonName)
 	{
-		((Button)parent.Controls.Find(buttonName, true)[0]).PerformClick();
+		Raise(parent.Controls.Find(buttonName, true)[0], "OnClick", EventArgs.Empty);
 	}
 
 	public static T Field<T>(object owner, string name)
