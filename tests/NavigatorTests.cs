@@ -197,6 +197,20 @@ public class NavigatorTests
 			Assert.Equal("About us", page.TitleDocument.ValueNative);
 			Assert.Equal("http://mycompany.com/company/about/", Ui.LabelText(navigator, "labelDirectoryDest"));
 
+			// Enter in a field commits it too.
+			TextBox title = Ui.Field<TextBox>(navigator, "textBoxPageTitleNavigation");
+			navigator.ActiveControl = title;
+			title.Text = "About Us";
+			title.Modified = true;
+			Ui.Raise(navigator, "OnKeyPress", new KeyPressEventArgs('\r'));
+			Assert.Equal("About Us", page.TitleNavigation.ValueNative);
+
+			// Typing is kept when the window refreshes, as on a toolbar click.
+			title.Text = "About Them";
+			title.Modified = true;
+			navigator.Synchronize();
+			Assert.Equal("About Them", page.TitleNavigation.ValueNative);
+
 			Ui.Edit(navigator, "textBoxPageContentFilename", content + ".missing.html");
 			Assert.Equal(content + ".missing.html - (File does not exist!)", Ui.LabelText(navigator, "labelPageContentFilename"));
 			Ui.Edit(navigator, "textBoxPageContentFilename", content);

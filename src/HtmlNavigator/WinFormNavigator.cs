@@ -1834,9 +1834,10 @@ namespace HtmlNavigator
 			{
 			    Control control = this.ActiveControl;
 				// Moving focus away and back raises Validating on the box, so Enter commits the
-				// edit the same way leaving the field does. Handled stops the key from being
-				// processed further.
-				this.ActiveControl = null;
+				// edit the same way leaving the field does. Focus goes to the tab control, since
+				// clearing ActiveControl moves no focus under Mono. Handled stops the key from
+				// being processed further.
+				this.ActiveControl = this.tabControl;
 				this.ActiveControl = control;
 			    e.Handled = true;
             }
@@ -2277,12 +2278,12 @@ namespace HtmlNavigator
 				
 				// Remember TextBox Focus.
 				Control control = this.ActiveControl;
-			    // Clearing and restoring ActiveControl makes the focused box lose and regain
-			    // focus. Its Validating handler then writes pending typed text into the structure
-			    // before the boxes below are overwritten from it, so no typing is lost.
-			    // textBox_Validating clears textBox.Modified first, so the nested Synchronize it
-			    // calls does not write again.
-			    this.ActiveControl = null;
+			    // Moving ActiveControl to the tab control and back makes the focused box lose and
+			    // regain focus (clearing it moves no focus under Mono). Its Validating handler
+			    // then writes pending typed text into the structure before the boxes below are
+			    // overwritten from it, so no typing is lost. textBox_Validating clears
+			    // textBox.Modified first, so the nested Synchronize it calls does not write again.
+			    this.ActiveControl = this.tabControl;
 			    this.ActiveControl = control;
 			    
                 // Build a list of all Page-Elements.
