@@ -1065,14 +1065,7 @@ public class Utils
 
 	public static string BackSlashPath(string path)
 	{
-		// http://www.test.com/
-		// aa/bb/
-		// ../cc/file.txt
-		//
-		// http://www.server.com/aa/bb/
-		// http://www.server.com/cc/file.txt
-		// http://www.server.com/file.txt
-
+		// aa/bb/ -> aa\bb\, aa/../cc/file.txt -> cc\file.txt
 		// The base lies many folders deep, so leading ".." segments are kept and not swallowed
 		// by the host's root: "../cc/file.txt" stays "..\cc\file.txt".
 		Uri uriBase = new Uri("http://www.test.com/" + new StringBuilder().Insert(0, "x/", 64));
