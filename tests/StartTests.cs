@@ -99,6 +99,23 @@ public class StartTests
 	}
 
 	[Fact]
+	public void MainWindowTakesDroppedFiles()
+	{
+		Ui.Run(() =>
+		{
+			// The drop itself opens a new window and asks to link the first file to its Home
+			// page, a message box no test answers.
+			DragEventArgs files = new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] {"/tmp/a.html"}), 0, 0, 0, DragDropEffects.All, DragDropEffects.None);
+			Ui.Raise(Ui.Main, "OnDragOver", files);
+			Assert.Equal(DragDropEffects.Copy, files.Effect);
+
+			DragEventArgs text = new DragEventArgs(new DataObject(DataFormats.Text, "a"), 0, 0, 0, DragDropEffects.All, DragDropEffects.None);
+			Ui.Raise(Ui.Main, "OnDragOver", text);
+			Assert.Equal(DragDropEffects.None, text.Effect);
+		});
+	}
+
+	[Fact]
 	public void CloseEndsAnUnchangedWindowAndMarksChanges()
 	{
 		Ui.Run(() =>
