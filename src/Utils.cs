@@ -160,7 +160,7 @@ public class Utils
 					if (filenameTemp != "") File.Delete(filenameTemp);
 					// A converted file keeps the ".tmp" extension from GetTempFileName, so only
 					// real .txt files get their line breaks turned into <br>.
-					if (FileExtension(filename) == FileExtensions.Txt) html = html.Replace("\r\n", "<br>");
+					if (FileExtension(filename) == FileExtensions.Txt) html = html.Replace(Environment.NewLine, "<br>");
 					if (microsoftWordConverterFlag) MicrosoftWordHtmlFilter(html, out html, out microsoftWordStyle);
 				}
 				catch (Exception exception)

@@ -38,7 +38,7 @@ public class BuildTests
 		{
 			string directory = Ui.TempDirectory();
 			string html = Ui.Write(directory + "docs/a.html", "<html><head><title>A</title></head><body><h2>Page A</h2><img src=\"pic.gif\"><a href=\"b.txt\">B</a></body></html>");
-			string txt = Ui.Write(directory + "docs/b.txt", "line one\r\nline two\r\n");
+			string txt = Ui.Write(directory + "docs/b.txt", "line one" + Environment.NewLine + "line two" + Environment.NewLine);
 			string doc = directory + "docs/c.doc";
 			File.Copy("data/wordpage.doc", doc);
 			new Bitmap(4, 4).Save(directory + "docs/pic.gif", ImageFormat.Gif);
