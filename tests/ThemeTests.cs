@@ -9,6 +9,8 @@ public class ThemeTests
 {
 	static string ThemeCopy(string directory, string theme)
 	{
+		// The start unzips the themes.
+		Assert.NotNull(Ui.Main);
 		Utils.DirectoryCopy(Utils.MyDirectory() + "Theme " + theme, directory + "Theme " + theme);
 		return directory + "Theme " + theme + "/" + theme + ".thm";
 	}
