@@ -16,7 +16,7 @@ public class ExecuteThemeLoad : ExecuteStructureBase
 		{
 		try
 			{
-			String filename = this.ElementStructure.ThemeFilenameSelect.ValueEffective;
+			String filename = this.ElementTheme.Filename.ValueEffective;
 
 			XmlDocument xmlDocument = new XmlDocument();
 			// A null resolver stops the loader from fetching external DTDs or entities named in

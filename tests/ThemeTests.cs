@@ -63,6 +63,12 @@ public class ThemeTests
 			Ui.Edit(navigator, "textBoxThemeFilename", unknown);
 			Assert.Null(navigator.ElementStructure.ThemeSelected());
 			Assert.Same(Ui.Field<TabPage>(navigator, "tabPageThemeUnknown"), tabs.SelectedTab);
+
+			// A theme reloaded beside the selected one is read from its own file.
+			string space = ThemeCopy(directory, "Space");
+			ElementTheme reloaded = ElementTheme.ThemeReload(navigator.ElementStructure, space);
+			Assert.IsType<ElementThemeSpace>(reloaded.ToThemeSpecific());
+			Assert.Equal(space, reloaded.Filename.ValueEffective);
 			Ui.Close(navigator);
 		});
 	}
