@@ -83,7 +83,7 @@ public class Generator4
     	// XPath 1.0 has no case-insensitive compare, so the upper-cased copy stored in
     	// LinkDestUpper stands in for a file-system-style match. Only copied targets count as
     	// taken.
-    	while (xmlNodeLinks.SelectSingleNode("Link[@CopyFlag='True' and @LinkDestUpper='" + linkDest.ToUpper() + "']") != null)
+    	while (xmlNodeLinks.SelectSingleNode("Link[@CopyFlag='True' and @LinkDestUpper=" + Utils.XPathLiteral(linkDest.ToUpper()) + "]") != null)
 		{
 			ordinal++;
 			// Appends an ordinal until the name is unused. For example, if "C:\site\pic.gif" is
@@ -246,7 +246,7 @@ public class Generator4
 		// Links are shared across all pages by their upper-cased source, so one source is resolved
 		// and copied only once. A non-empty linkDest tells the caller that the link was already
 		// resolved.
-		XmlNode xmlNodeLink = xmlNodeLinks.SelectSingleNode("Link[@LinkSourceUpper='" + linkSource.ToUpper() + "']");
+		XmlNode xmlNodeLink = xmlNodeLinks.SelectSingleNode("Link[@LinkSourceUpper=" + Utils.XPathLiteral(linkSource.ToUpper()) + "]");
 		if (xmlNodeLink == null)
 		{
 			xmlNodeLink = Utils.CreateElement(xmlNodeLinks, "Link");
@@ -385,20 +385,21 @@ public class Generator4
 		// them (see LinkScan).
 		LinkScan(html, xmlNodeContent, pattern, "Image");
 
-		// Img
-		pattern = "<img\\s[^>]*?src[\\s]*=[\\s]*[\"|'](.*?)[\"|']";
+		// Img. A value ends at the quote that opened it, so the other quote may stand in it; the
+		// named group comes after the unnamed one, so group 1 stays the value.
+		pattern = "<img\\s[^>]*?src[\\s]*=[\\s]*(?<quote>[\"'])(.*?)\\k<quote>";
 		LinkScan(html, xmlNodeContent, pattern, "Image");
 
 		// Body.Background
-		pattern = "<body\\s[^>]*?background[\\s]*=[\\s]*[\"|'](.*?)[\"|']";
+		pattern = "<body\\s[^>]*?background[\\s]*=[\\s]*(?<quote>[\"'])(.*?)\\k<quote>";
 		LinkScan(html, xmlNodeContent, pattern, "Image");
 
 		// TD.Background
-		pattern = "<td\\s[^>]*?background[\\s]*=[\\s]*[\"|'](.*?)[\"|']";
+		pattern = "<td\\s[^>]*?background[\\s]*=[\\s]*(?<quote>[\"'])(.*?)\\k<quote>";
 		LinkScan(html, xmlNodeContent, pattern, "Image");
 
 		// A
-		pattern = "<a\\s[^>]*?href[\\s]*=[\\s]*[\"|'](.*?)[\"|']";
+		pattern = "<a\\s[^>]*?href[\\s]*=[\\s]*(?<quote>[\"'])(.*?)\\k<quote>";
 		LinkScan(html, xmlNodeContent, pattern, "Href");
 
 		// Sort

@@ -471,6 +471,17 @@ public class Utils
 		return value;
 	}
 
+	/// <summary>
+	/// Quotes a value for an XPath expression. XPath 1.0 has no escape, so a value holding
+	/// apostrophes is quoted with double quotes, or built with concat() when it holds both.
+	/// </summary>
+	public static string XPathLiteral(string value)
+	{
+		if (!value.Contains("'")) return "'" + value + "'";
+		if (!value.Contains("\"")) return "\"" + value + "\"";
+		return "concat('" + value.Replace("'", "',\"'\",'") + "')";
+	}
+
 	public static void AttributeWrite(XmlNode xmlNode, string name, string value)
 	{
 		XmlAttribute xmlAttribute = xmlNode.OwnerDocument.CreateAttribute(name);

@@ -36,8 +36,9 @@ public class BuildTests
 	{
 		Ui.Run(() =>
 		{
-			string directory = Ui.TempDirectory();
-			string html = Ui.Write(directory + "docs/a.html", "<html><head><title>A</title></head><body><h2>Page A</h2><img src=\"pic.gif\"><a href=\"b.txt\">B</a></body></html>");
+			// An apostrophe in the folder names, a link before an image.
+			string directory = Ui.TempDirectory() + "Bob's/";
+			string html = Ui.Write(directory + "docs/a.html", "<html><head><title>A</title></head><body><h2>Page A</h2><a href=\"b.txt\">B</a><img src=\"pic.gif\"></body></html>");
 			string txt = Ui.Write(directory + "docs/b.txt", "line one" + Environment.NewLine + "line two" + Environment.NewLine);
 			string doc = directory + "docs/c.doc";
 			File.Copy("data/wordpage.doc", doc);
@@ -65,7 +66,7 @@ public class BuildTests
 			string home = File.ReadAllText(directory + "out/index.html");
 			Assert.Contains("<title>Home</title>", home);
 			Assert.Contains("<h1>Home</h1>", home);
-			Assert.Contains("<h2>Page A</h2><img src=\"pic.gif\"><a href=\"directory1/index.html\">B</a>", home);
+			Assert.Contains("<h2>Page A</h2><a href=\"directory1/index.html\">B</a><img src=\"pic.gif\">", home);
 			Assert.Contains("src=\"Dest/_shared/container/header.gif\"", home);
 			Assert.Contains("<a href=\"directory1/index.html\"><img border=\"0\" name=\"tn1\" src=\"Dest/_shared/tree/1a.gif\"", home);
 			Assert.DoesNotContain("2a.gif", home);
