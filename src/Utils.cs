@@ -641,9 +641,13 @@ public class Utils
 			foreach (XmlNode xmlNode in xmlNodeList)
 			{
 				sortList.Add(new XmlNodeStruct(xmlNode));
-				// Each node is detached and later re-appended to its own former parent. Sorted
-				// nodes therefore end up after any siblings that were not in the list.
-				xmlNode.ParentNode.RemoveChild(xmlNode);
+			}
+			foreach (XmlNodeStruct xmlNodeStruct in sortList)
+			{
+				// Each node is detached, once the list has been read to its end, and later
+				// re-appended to its own former parent. Sorted nodes therefore end up after any
+				// siblings that were not in the list.
+				xmlNodeStruct.XmlNode.ParentNode.RemoveChild(xmlNodeStruct.XmlNode);
 			}
 
 			// sort list

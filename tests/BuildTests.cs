@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Xml;
 using HtmlNavigator;
 using Xunit;
 
@@ -92,6 +93,17 @@ public class BuildTests
 				}
 			}
 		});
+	}
+
+	[Fact]
+	public void LinkSortOrdersEveryNodeOfALiveList()
+	{
+		XmlDocument document = new XmlDocument();
+		document.LoadXml("<Content><Link Start=\"30\"/><Link Start=\"17\"/><Link Start=\"4\"/></Content>");
+
+		Utils.XmlNodeSort.Sort(document.DocumentElement.ChildNodes, "Start", true);
+
+		Assert.Equal("<Content><Link Start=\"4\" /><Link Start=\"17\" /><Link Start=\"30\" /></Content>", document.OuterXml);
 	}
 
 	[Fact]
