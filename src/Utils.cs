@@ -563,9 +563,12 @@ public class Utils
 			{
 				if (xmlDocument == null)
 				{
-					xmlDocument = new XmlDocument();
+					// The field is set only after Load succeeds, so a failed load is retried on
+					// the next access.
+					XmlDocument xmlDocumentLoaded = new XmlDocument();
 					string filename = Utils.UriAbsFilename("","HtmlNavigator.options");
-					xmlDocument.Load(filename);
+					xmlDocumentLoaded.Load(filename);
+					xmlDocument = xmlDocumentLoaded;
 					return xmlDocument;
 				}
 				else
