@@ -133,6 +133,33 @@ public class NavigatorTests
 	}
 
 	[Fact]
+	public void CloseStaysOpenAndChangedWhenTheSaveFails()
+	{
+		Ui.Run(() =>
+		{
+			// A folder stands where the file should go, so it cannot be written.
+			string target = Ui.TempDirectory() + "site.nav";
+			Directory.CreateDirectory(target);
+			WinFormNavigator navigator = Ui.NavigatorNew();
+			navigator.NavigatorPageNew();
+			Ui.OnMessage("Confirm", "Yes");
+			Ui.OnDialog<Form>(dialog =>
+			{
+				Control[] controls = All(dialog);
+				controls.OfType<ComboBox>().Single(box => box.DropDownStyle == ComboBoxStyle.DropDown).Text = target;
+				controls.OfType<Button>().Single(button => button.Text == "Save").PerformClick();
+			}, "Save As");
+			Ui.OnMessage("Error", "OK");
+
+			Ui.Main.NavigatorClose();
+
+			Assert.False(navigator.IsDisposed);
+			Assert.True(navigator.Modified);
+			Ui.Close(navigator);
+		});
+	}
+
+	[Fact]
 	public void TreeIconsFollowContentRootAndErrors()
 	{
 		Ui.Run(() =>

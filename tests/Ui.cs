@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.ComponentModel;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Threading;
@@ -79,6 +80,14 @@ static class Ui
 			}
 		};
 		timer.Start();
+	}
+
+	/// <summary>
+	/// Answers the next message box with that caption by clicking the button with that text.
+	/// </summary>
+	public static void OnMessage(string caption, string button)
+	{
+		OnDialog<Form>(box => box.Controls.OfType<Button>().Single(control => control.Text == button).PerformClick(), caption);
 	}
 
 	/// <summary>

@@ -1307,6 +1307,7 @@ namespace HtmlNavigator
 			    // so the file on disk holds its own path.
 			    this.ElementStructure.XmlElement.OwnerDocument.Save(filename);
                 retval = true;
+                this.Modified = false;
 			} 
 		    catch (Exception ex) 
 			{
@@ -1315,8 +1316,6 @@ namespace HtmlNavigator
 					MessageBoxButtons.OK, 
 					MessageBoxIcon.Error);
 			}
-            
-            this.Modified = false;
 
 			// Add to menu history.
 			Utils.Options2.ElementOptions.ReopenFilenameAdd(filename);
@@ -1352,7 +1351,7 @@ namespace HtmlNavigator
         }
 
         /// <summary>
-        /// Returns false only when the dialog is cancelled.
+        /// Returns false when the dialog is cancelled or the file could not be saved.
         /// </summary>
         public bool NavigatorSaveAs()
         {
@@ -1365,8 +1364,7 @@ namespace HtmlNavigator
 			dialog1.FileName = this.ElementStructure.Filename.ValueEffective;
 			if (dialog1.ShowDialog() == DialogResult.OK)
 			{
-				this.NavigatorSave(dialog1.FileName);
-                retval = true;
+                retval = this.NavigatorSave(dialog1.FileName);
 			}
 			else
 			{
