@@ -277,7 +277,7 @@ public class NavigatorTests
 	}
 
 	[Fact]
-	public void RemovedPageLeavesTreeWithItsChildPages()
+	public void DeleteKeyRemovesPageWithItsChildPages()
 	{
 		Ui.Run(() =>
 		{
@@ -287,10 +287,15 @@ public class NavigatorTests
 			Tree(navigator).SelectedNode = Node(navigator, "Home");
 			navigator.NavigatorPageNew();
 
-			Node(navigator, "Title1").ElementPage.RemoveXmlElement();
-			navigator.Synchronize();
+			// As after a save.
+			navigator.Modified = false;
+			Tree(navigator).SelectedNode = Node(navigator, "Title1");
+			Ui.OnMessage("Confirm", "OK");
+			Ui.Raise(Tree(navigator), "OnKeyDown", new KeyEventArgs(Keys.Delete));
 
 			Assert.Equal(new[] {"Home", "Title3"}, AllNodes(Tree(navigator).Nodes).Select(node => node.Text));
+			Assert.Equal("Home", Tree(navigator).SelectedNode.Text);
+			Assert.True(navigator.Modified);
 			Ui.Close(navigator);
 		});
 	}
@@ -305,6 +310,7 @@ public class NavigatorTests
 
 			Ui.Raise(Tree(navigator), "OnAfterLabelEdit", new NodeLabelEditEventArgs(home, "Start"));
 			Assert.Equal("Start", home.ElementPage.TitleNavigation.ValueNative);
+			Assert.True(navigator.Modified);
 			// A cancelled edit has no label and keeps the title.
 			Ui.Raise(Tree(navigator), "OnAfterLabelEdit", new NodeLabelEditEventArgs(home, null));
 			Assert.Equal("Start", home.ElementPage.TitleNavigation.ValueNative);
@@ -335,12 +341,15 @@ public class NavigatorTests
 			navigator.NavigatorPageNew();
 			navigator.NavigatorPageNew();
 			TreeView tree = Tree(navigator);
+			// As after a save.
+			navigator.Modified = false;
 
 			tree.SelectedNode = Node(navigator, "Home");
 			Ui.OnDialog<WinFormDialogPosition>(dialog => Ui.Click(dialog, "buttonInto"));
 			navigator.treeView_DragDrop(null, Drop(Node(navigator, "Title2")));
 			Assert.Equal(new[] {"Home", "Title1"}, Titles(navigator.ElementStructure.Pages));
 			Assert.Equal(new[] {"Title2"}, Titles(navigator.ElementStructure.Pages[0].Pages));
+			Assert.True(navigator.Modified);
 
 			tree.SelectedNode = Node(navigator, "Home");
 			Ui.OnDialog<WinFormDialogPosition>(dialog => Ui.Click(dialog, "buttonCancel"));
@@ -348,9 +357,11 @@ public class NavigatorTests
 			Assert.Equal(new[] {"Home", "Title1"}, Titles(navigator.ElementStructure.Pages));
 
 			// Dropped on empty space, the page moves to the end of the top level.
+			navigator.Modified = false;
 			tree.SelectedNode = null;
 			navigator.treeView_DragDrop(null, Drop(Node(navigator, "Title2")));
 			Assert.Equal(new[] {"Home", "Title1", "Title2"}, Titles(navigator.ElementStructure.Pages));
+			Assert.True(navigator.Modified);
 			Ui.Close(navigator);
 		});
 	}
@@ -371,6 +382,7 @@ public class NavigatorTests
 			Assert.Equal(new[] {"Home", "news", "notes"}, Titles(pages));
 			Assert.Equal(files, pages.Skip(1).Select(page => page.ContentFilename.ValueEffective));
 			Assert.Equal(new[] {"directory1", "directory2"}, pages.Skip(1).Select(page => page.DirectoryDest.ValueNative));
+			Assert.True(navigator.Modified);
 			Ui.Close(navigator);
 		});
 	}

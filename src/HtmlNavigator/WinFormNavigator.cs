@@ -1769,6 +1769,7 @@ namespace HtmlNavigator
                     else if (currentNodePage.NextNode != null)  {nextNode = currentNodePage.NextNode;}
                     else if (currentNodePage.Parent != null)    {nextNode = currentNodePage.Parent;}
                     currentNodePage.ElementPage.RemoveXmlElement();
+                    this.Modified = true;
                     this.Synchronize();
                     treeView.SelectedNode = nextNode;
 			    }
@@ -1797,6 +1798,7 @@ namespace HtmlNavigator
 				if (e.Label != null) 
 				{
 					treeNodePage.ElementPage.TitleNavigation.ValueEditWrite(e.Label);
+					this.Modified = true;
 				}
 				this.Synchronize();
 			}
@@ -1962,6 +1964,7 @@ namespace HtmlNavigator
 					        WinFormNavigator.DirectoryDestNew(this.ElementStructure));
 						elementPage.ContentFilename.ValueEditWrite(filename);
 						applyElementBase = elementPage;
+						this.Modified = true;
                     }
                     this.treeView.SelectedNode = null;
                 }
@@ -2007,6 +2010,7 @@ namespace HtmlNavigator
 							// moves.
 							dragTreeNodePage2.Remove();
 							dragTreeNodePage2.ElementPage.RemoveXmlElement();
+							this.Modified = true;
 							switch(position1)
 							{
 								case Position.Before:
@@ -2030,6 +2034,7 @@ namespace HtmlNavigator
 					dragTreeNodePage2.ElementPage.RemoveXmlElement();
 					// Dropped on empty tree space, the page moves to the end of the top level.
 					this.ElementStructure.XmlElement.AppendChild(dragTreeNodePage2.XmlElement);
+					this.Modified = true;
 				}
             }
 				
