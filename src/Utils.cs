@@ -443,7 +443,7 @@ public class Utils
 		string dir = Assembly.GetExecutingAssembly().GetName().CodeBase.ToString();
 		Uri uri = (new Uri(dir));
 		// CodeBase is a file URI, so the path is decoded before taking its directory.
-		dir = Path.GetDirectoryName(HttpUtility.UrlDecode(uri.AbsolutePath));
+		dir = Path.GetDirectoryName(Uri.UnescapeDataString(uri.AbsolutePath));
 		dir = BackSlashDirectory(dir);
 		return	dir;
 	}
@@ -860,7 +860,7 @@ public class Utils
 		if (uri.IsFile)
 		{
 			// File paths come back decoded, e.g. "%20" becomes a space.
-			string absolutePath = Path.GetFullPath(HttpUtility.UrlDecode(uri.AbsolutePath));
+			string absolutePath = Path.GetFullPath(Uri.UnescapeDataString(uri.AbsolutePath));
 			absolutePath = BackSlashFilename(absolutePath);
 			return absolutePath;
 		}
@@ -904,7 +904,7 @@ public class Utils
 		string absolutePath = uri.AbsolutePath;
 
 		// decode escapes: data/images/272cm%C2%B2.gif -> data/images/272cm²gif
-		absolutePath = HttpUtility.UrlDecode(absolutePath);
+		absolutePath = Uri.UnescapeDataString(absolutePath);
 
 		// make absolute path: /c:/temp/ -> c:\temp\
 		absolutePath = Path.GetFullPath(absolutePath);
