@@ -74,6 +74,9 @@ public class ElementOptions : ElementBase
     public void ReopenFilenameAdd(string filename)
     {
         string[] names = ReopenFilenames;
+        // A file further down the list leaves its old place, so it is listed once.
+        int index = Array.IndexOf(names, filename);
+        if (index > 0) {for (; index < 4; index++) names[index] = names[index + 1]; names[4] = "";}
         if (names[0] != filename)
         {
             names[4] = names[3];
