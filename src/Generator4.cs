@@ -1126,7 +1126,7 @@ public class Generator4
 		string htmlTitle = HtmlTitle(xmlNodePage);
 		string htmlTitleDocument = HtmlTitleDocument(xmlNodePage);
 		string htmlTree = HtmlTree(xmlNodePage);
-		string htmlLocation = "";
+		string htmlLocation = HtmlLocation(xmlNodePage);
 		
 		// Content
 		string htmlMicrosoftWordStyle = "";
