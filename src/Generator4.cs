@@ -803,9 +803,13 @@ public class Generator4
 		// Draws a black copy one pixel lower and to the right first, so the coloured text gets a
 		// shadow.
 		graphics.DrawString(text, font, brush, 15, 3);
+		brush.Dispose();
 		
 		brush = new SolidBrush(color);
         graphics.DrawString(text, font, brush, 14, 2);
+		brush.Dispose();
+		font.Dispose();
+		graphics.Dispose();
 	}
 	
 	

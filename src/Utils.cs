@@ -62,10 +62,11 @@ public class Utils
 		{
 			try
 			{
-				FileStream fileStream = new FileStream(filename, FileMode.Open);
-				Image image = new Bitmap(fileStream);
-				fileStream.Close();
-				pictureBox.Image = image;
+				// The picture is copied off the file, so the stream can be closed, also when the
+				// file is no image.
+				using (FileStream fileStream = new FileStream(filename, FileMode.Open))
+				using (Image image = new Bitmap(fileStream))
+					pictureBox.Image = new Bitmap(image);
 			}
 			catch (Exception)
 			{
@@ -125,6 +126,8 @@ public class Utils
 				// Picks the first unused "HtmlNavigator~N" folder; N counts up from 1.
 				string directoryTemp = DirectoryTemp(Path.GetDirectoryName(filenameTemp), "HtmlNavigator~");
 				Directory.CreateDirectory(directoryTemp);
+				// Only the name of the empty file made by GetTempFileName is used.
+				File.Delete(filenameTemp);
 				filenameTemp = Path.Combine(directoryTemp, Path.GetFileName(filenameTemp));
 
 				try
@@ -383,7 +386,8 @@ public class Utils
 		}
 		catch(Exception exception)
 		{
-			System.Windows.Forms.MessageBox.Show(string.Format("Could not save '{0}' ({1})",saveAsGifFilenameTemp,exception.Message),"Error",MessageBoxButtons.OK,MessageBoxIcon.Error);
+			bitmap.Dispose();
+			System.Windows.Forms.MessageBox.Show(string.Format("Could not save '{0}' ({1})",filename,exception.Message),"Error",MessageBoxButtons.OK,MessageBoxIcon.Error);
 		}
 	}
 	

@@ -658,9 +658,10 @@ namespace HtmlNavigator
 			/// Menu
 			WinFormNavigator winFormNavigator = new WinFormNavigator();
 			winFormNavigator.MdiParent = this;
-			// The file loads before Show. If NavigatorLoad throws, the exception reaches the
-			// caller before the window is shown.
-			winFormNavigator.NavigatorLoad(filename);
+			// The file loads before Show. If NavigatorLoad throws, the window is disposed and the
+			// exception reaches the caller before the window is shown.
+			try {winFormNavigator.NavigatorLoad(filename);}
+			catch {winFormNavigator.Dispose(); throw;}
 			winFormNavigator.Show();
 			this.SynchronizeReopen();
 		}
