@@ -654,7 +654,7 @@ public class Utils
 				// Each node is detached, once the list has been read to its end, and later
 				// re-appended to its own former parent. Sorted nodes therefore end up after any
 				// siblings that were not in the list.
-				xmlNodeStruct.XmlNode.ParentNode.RemoveChild(xmlNodeStruct.XmlNode);
+				xmlNodeStruct.XmlNodeParent.RemoveChild(xmlNodeStruct.XmlNode);
 			}
 
 			// sort list
