@@ -143,12 +143,7 @@ public class NavigatorTests
 			WinFormNavigator navigator = Ui.NavigatorNew();
 			navigator.NavigatorPageNew();
 			Ui.OnMessage("Confirm", "Yes");
-			Ui.OnDialog<Form>(dialog =>
-			{
-				Control[] controls = All(dialog);
-				controls.OfType<ComboBox>().Single(box => box.DropDownStyle == ComboBoxStyle.DropDown).Text = target;
-				controls.OfType<Button>().Single(button => button.Text == "Save").PerformClick();
-			}, "Save As");
+			OnFileDialog("Save As", target, "Save");
 			Ui.OnMessage("Error", "OK");
 
 			Ui.Main.NavigatorClose();
@@ -256,13 +251,7 @@ public class NavigatorTests
 		{
 			string content = Ui.Write(Ui.TempDirectory() + "products.html", "<html><body>P</body></html>");
 			WinFormNavigator navigator = Ui.NavigatorNew();
-			Ui.OnDialog<Form>(dialog =>
-			{
-				// Mono's file dialog: the editable box is the file name, then its Open button.
-				Control[] controls = All(dialog);
-				controls.OfType<ComboBox>().Single(box => box.DropDownStyle == ComboBoxStyle.DropDown).Text = content;
-				controls.OfType<Button>().Single(button => button.Text == "Open").PerformClick();
-			}, "Select Content");
+			OnFileDialog("Select Content", content, "Open");
 			Ui.Click(navigator, "buttonFilenameSource");
 
 			Assert.Equal(content, navigator.ElementStructure.Pages[0].ContentFilename.ValueEffective);
@@ -274,6 +263,19 @@ public class NavigatorTests
 	static Control[] All(Control parent)
 	{
 		return parent.Controls.Cast<Control>().SelectMany(control => new[] {control}.Concat(All(control))).ToArray();
+	}
+
+	/// <summary>
+	/// Answers Mono's file dialog: the editable box is the file name, then its Open or Save button.
+	/// </summary>
+	static void OnFileDialog(string caption, string filename, string buttonText)
+	{
+		Ui.OnDialog<Form>(dialog =>
+		{
+			Control[] controls = All(dialog);
+			controls.OfType<ComboBox>().Single(box => box.DropDownStyle == ComboBoxStyle.DropDown).Text = filename;
+			controls.OfType<Button>().Single(button => button.Text == buttonText).PerformClick();
+		}, caption);
 	}
 
 	[Fact]
