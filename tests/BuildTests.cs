@@ -61,7 +61,7 @@ public class BuildTests
 			Utils.AttributeWrite(structure.XmlElement, "TemplateDirectory", Path.GetDirectoryName(structure.ThemeFilenameSelect.ValueEffective));
 			ElementStructureSource.ValidateBeforeBuild(structure);
 			Assert.True(navigator.NavigatorSave());
-			Generator4.StructureSourceToStructureDest(structure.Filename.ValueEffective);
+			Generator.StructureSourceToStructureDest(structure.Filename.ValueEffective);
 			Ui.Close(navigator);
 
 			string home = File.ReadAllText(directory + "out/index.html");

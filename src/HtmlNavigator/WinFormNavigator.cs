@@ -1526,7 +1526,7 @@ namespace HtmlNavigator
 					this.NavigatorSave();
 				
 					// Source.
-					Generator4.StructureSourceToStructureDest(this.ElementStructure.Filename.ValueEffective);
+					Generator.StructureSourceToStructureDest(this.ElementStructure.Filename.ValueEffective);
 					
 					// Dest.
 					ElementStructureSource elementStructureDest = new ElementStructureSource(XmlDocument);

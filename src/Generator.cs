@@ -8,7 +8,7 @@ using System.Web;
 using System.Drawing;
 using System.Net;
 
-public class Generator4
+public class Generator
 {
 	/// <summary>
 	/// Runs after all pages are written, so the Links list holds every link from every page. A
