@@ -52,19 +52,18 @@ public class Generator
 	{
 		string linkBase;
 		string linkExtension;
-		string linkOrdinal;
 		
 		// Base
 		linkBase = Path.GetFileNameWithoutExtension(linkDest);
 
 		// Extension
-		string filename2 = Path.GetFileName(linkDest);
+		string filename = Path.GetFileName(linkDest);
 		linkExtension = "";
 		// The extension is the text after the last dot of the file name. When the name has no dot,
 		// base and file name are equal and no extension is added back.
-		if (linkBase != filename2)
+		if (linkBase != filename)
 		{
-			linkExtension = filename2.Substring(Path.GetFileNameWithoutExtension(linkDest).Length + 1,  filename2.Length - Path.GetFileNameWithoutExtension(linkDest).Length - 1);
+			linkExtension = filename.Substring(Path.GetFileNameWithoutExtension(linkDest).Length + 1,  filename.Length - Path.GetFileNameWithoutExtension(linkDest).Length - 1);
 		}
 
 		// A name with no text before its dot, such as ".cfg", yields an empty base. The full path
@@ -363,7 +362,7 @@ public class Generator
 			Utils.AttributeWrite(xmlNodeLink, "Type",   type);
 			Utils.AttributeWrite(xmlNodeLink, "Start",  m.Groups[1].Index.ToString());
 			Utils.AttributeWrite(xmlNodeLink, "Length", m.Groups[1].Length.ToString());
-			string value = m.Groups[1].Value.ToString();
+			string value = m.Groups[1].Value;
 			// Only the marker text is stripped from the value used to resolve the link; Start and
 			// Length still cover the markers so they are replaced along with the path.
 			value = value.Replace("<###INTERNAL>", "");
@@ -739,9 +738,6 @@ public class Generator
 		// Convert structure to pages
 		XmlToHtml(xmlNodeStructure);
 
-		// Structure destination filename
-		string directoryTree = Utils.AttributeRead(xmlNodeStructure.SelectSingleNode("OptionsDest"), "FilenameStructureDest");
-		
 		// Copy files
 		CopyFiles(xmlNodeStructure);
 	}
@@ -821,19 +817,19 @@ public class Generator
 		Bitmap bitmapItem = null;
 		
 		filenameSource = Utils.UriAbsFilename(directoryTreeSource, "item1.bmp");
-		filenameDest = Utils.UriAbsFilename(directoryTreeDest, pageIndex.ToString() + "a.gif");
+		filenameDest = Utils.UriAbsFilename(directoryTreeDest, pageIndex + "a.gif");
 		bitmapItem = new Bitmap(filenameSource);
 		BitmapWriteText(bitmapItem, text, Color.LightGray);
 		Utils.SaveAsGif(bitmapItem, filenameDest);
 
 		filenameSource = Utils.UriAbsFilename(directoryTreeSource, "item2.bmp");
-		filenameDest = Utils.UriAbsFilename(directoryTreeDest, pageIndex.ToString() + "b.gif");
+		filenameDest = Utils.UriAbsFilename(directoryTreeDest, pageIndex + "b.gif");
 		bitmapItem = new Bitmap(filenameSource);
 		BitmapWriteText(bitmapItem, text, Color.LightGray);
 		Utils.SaveAsGif(bitmapItem, filenameDest);
 
 		filenameSource = Utils.UriAbsFilename(directoryTreeSource, "item3.bmp");
-		filenameDest = Utils.UriAbsFilename(directoryTreeDest, pageIndex.ToString() + "c.gif");
+		filenameDest = Utils.UriAbsFilename(directoryTreeDest, pageIndex + "c.gif");
 		bitmapItem = new Bitmap(filenameSource);
 		BitmapWriteText(bitmapItem, text, Color.White);
 		Utils.SaveAsGif(bitmapItem, filenameDest);
@@ -891,9 +887,9 @@ public class Generator
 			string pageIndex =                 xmlNodeItem.SelectSingleNode("@Index").Value;
 			// The preload paths are marked so LinkScan rewrites them to paths relative to the
 			// page, like the visible images.
-			fileList = fileList + "\"" + "<###INTERNAL>" + directoryTree + pageIndex.ToString() + "a.gif" + "<###INTERNAL>\"";
-			fileList = fileList + ", \"" + "<###INTERNAL>" + directoryTree + pageIndex.ToString() + "b.gif" + "<###INTERNAL>\"";
-			fileList = fileList + ", \"" + "<###INTERNAL>" + directoryTree + pageIndex.ToString() + "c.gif" + "<###INTERNAL>\"";
+			fileList = fileList + "\"" + "<###INTERNAL>" + directoryTree + pageIndex + "a.gif" + "<###INTERNAL>\"";
+			fileList = fileList + ", \"" + "<###INTERNAL>" + directoryTree + pageIndex + "b.gif" + "<###INTERNAL>\"";
+			fileList = fileList + ", \"" + "<###INTERNAL>" + directoryTree + pageIndex + "c.gif" + "<###INTERNAL>\"";
 		}
 		script = script.Replace("[###FILELIST]", fileList);
 		
@@ -907,9 +903,6 @@ public class Generator
 		// Script
 		html = HtmlTreeScript(xmlNodePage);
 		
-		// Directory
-		_ = xmlNodePage.SelectSingleNode("OptionsDest/@DirectoryDest").Value;
-
 		// Loop visible tree items
 		string path;
 		string treeShowAll = xmlNodePage.OwnerDocument.SelectSingleNode("Structure/OptionsDest/@TreeShowAll").Value;
