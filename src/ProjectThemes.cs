@@ -149,8 +149,6 @@ public class AttributeThemeFilenameImage : AttributeThemeBase
 
     protected override string FormatEffective()
     {
-        string filename1 = ElementTheme.Filename.ValueEffective;
-        string filename2 = ValueNative;
         return AttributeBase.FormatEffectiveFilename(ElementTheme.Filename.ValueEffective, ValueNative);
     }
 }
@@ -173,8 +171,6 @@ public class AttributeThemeFilenameHtml : AttributeThemeBase
 
     protected override string FormatEffective()
     {
-        string filename1 = ElementTheme.Filename.ValueEffective;
-        string filename2 = ValueNative;
         return AttributeBase.FormatEffectiveFilename(ElementTheme.Filename.ValueEffective, ValueNative);
     }
 }
