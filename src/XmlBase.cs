@@ -196,62 +196,62 @@ public class AttributeBase
 	
 	//----------
 	
-	protected static void ValidateFilename(string ValueEffective, ref string validateError, ref string validateInfo)
+	protected static void ValidateFilename(string valueEffective, ref string validateError, ref string validateInfo)
 	{
 		// An empty value passes with no error and no info.
-		if (ValueEffective != "")
+		if (valueEffective != "")
 		{
-			if (!File.Exists(ValueEffective))
+			if (!File.Exists(valueEffective))
 			{
-				validateError = ValueEffective + " - (File does not exist!)";
+				validateError = valueEffective + " - (File does not exist!)";
 			}
 			else
 			{
-				validateInfo = ValueEffective;
+				validateInfo = valueEffective;
 			}
 		}
 	}
 
-	protected static void ValidateDirectory(string ValueEffective, ref string validateError, ref string validateInfo)
+	protected static void ValidateDirectory(string valueEffective, ref string validateError, ref string validateInfo)
 	{
-		if (ValueEffective != "")
+		if (valueEffective != "")
 		{
-			if (!Directory.Exists(ValueEffective))
+			if (!Directory.Exists(valueEffective))
 			{
-				validateError = ValueEffective + " - (Directory does not exist!)";
+				validateError = valueEffective + " - (Directory does not exist!)";
 			}
 			else
 			{
-				validateInfo = ValueEffective;
+				validateInfo = valueEffective;
 			}
 		}
 	}
 	
 	//----------
 	
-	protected static string FormatEffectiveFilename(string uriBase, string ValueNative)
+	protected static string FormatEffectiveFilename(string uriBase, string valueNative)
 	{
-		if (ValueNative == "")
+		if (valueNative == "")
 		{
 			return "";
 		}
 		else
 		{
-			// A relative ValueNative is resolved against uriBase; an empty one stays empty instead
+			// A relative valueNative is resolved against uriBase; an empty one stays empty instead
 			// of resolving to uriBase itself.
-			return Utils.UriAbsFilename(uriBase, ValueNative);
+			return Utils.UriAbsFilename(uriBase, valueNative);
 		}
 	}
 	
-	protected static string FormatEffectiveDirectory(string uriBase, string ValueNative)
+	protected static string FormatEffectiveDirectory(string uriBase, string valueNative)
 	{
-		if (ValueNative == "")
+		if (valueNative == "")
 		{
 			return "";
 		}
 		else
 		{
-			return Utils.UriAbsDirectory(uriBase, ValueNative);
+			return Utils.UriAbsDirectory(uriBase, valueNative);
 		}
 	}
 }
@@ -331,7 +331,6 @@ public class ElementBase
 		{
 			// The setter checks that the element's name matches this class's XML name, so a
 			// wrapper never holds an element of another kind.
-			ElementToXmlName();
 			if (value.Name != ElementToXmlName())
 			{
 				throw new System.Exception("XmlElement type wrong! ("+value.Name+", "+this.ElementToXmlName()+")");
@@ -436,18 +435,12 @@ public class ElementBase
 	
 	public static string XPathBuilder(string xPath)
 	{
-		string x = xPath;
-		Type[] t = new Type[] {};
-
-		return XPathBuilder(x, t);
+		return XPathBuilder(xPath, new Type[] {});
 	}
 	
 	public static string XPathBuilder(string xPath, Type type)
 	{
-		string x = xPath;
-		Type[] t = new Type[] {type};
-		
-		return XPathBuilder(x, t);
+		return XPathBuilder(xPath, new Type[] {type});
 	}
 	
 	public static string XPathBuilder(string xPath, Type[] types)
