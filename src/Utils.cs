@@ -322,11 +322,11 @@ public class Utils
 	{
 		try
 		{
-			EventLog InternalEventLog1 = new EventLog();
-			InternalEventLog1.Log = "Application";
-			InternalEventLog1.Source = "HtmlNavigator";
-			InternalEventLog1.WriteEntry(error,EventLogEntryType.Error,0);
-			InternalEventLog1.Close();
+			EventLog eventLog = new EventLog();
+			eventLog.Log = "Application";
+			eventLog.Source = "HtmlNavigator";
+			eventLog.WriteEntry(error,EventLogEntryType.Error,0);
+			eventLog.Close();
 		}
 		catch(Exception exception)
 		{
@@ -444,8 +444,8 @@ public class Utils
 
 	public static string MyDirectory()
 	{
-		string dir = Assembly.GetExecutingAssembly().GetName().CodeBase.ToString();
-		Uri uri = (new Uri(dir));
+		string dir = Assembly.GetExecutingAssembly().GetName().CodeBase;
+		Uri uri = new Uri(dir);
 		// CodeBase is a file URI, so the path is decoded before taking its directory.
 		dir = Path.GetDirectoryName(Uri.UnescapeDataString(uri.AbsolutePath));
 		dir = BackSlashDirectory(dir);
@@ -986,9 +986,9 @@ public class Utils
 		filename = BackSlashFilename(filename);
 
 		// calc
-		Uri urlFilename = new Uri(directoryBase, true);
-		Uri urlDirectoryBase = new Uri(filename, true);
-		string uri = urlFilename.MakeRelative(urlDirectoryBase);
+		Uri urlDirectoryBase = new Uri(directoryBase, true);
+		Uri urlFilename = new Uri(filename, true);
+		string uri = urlDirectoryBase.MakeRelative(urlFilename);
 		
 		// correct back slash
 		uri = BackSlashPath(uri);
@@ -1005,9 +1005,9 @@ public class Utils
 		directory = BackSlashFilename(directory);
 		
 		// calc
-		Uri urlFilename = new Uri(directoryBase, true);
-		Uri urlDirectoryBase = new Uri(directory, true);
-		string uri = urlFilename.MakeRelative(urlDirectoryBase);
+		Uri urlDirectoryBase = new Uri(directoryBase, true);
+		Uri urlDirectory = new Uri(directory, true);
+		string uri = urlDirectoryBase.MakeRelative(urlDirectory);
 		
 		// correct back slash
 		uri = BackSlashPath(uri);
