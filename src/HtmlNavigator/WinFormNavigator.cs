@@ -115,9 +115,9 @@ namespace HtmlNavigator
 			fileCounter++;
 
 			// Create new structure.
-			XmlDocument xmldoc1 = new XmlDocument();
-			xmldoc1.InnerXml = ElementBase.XPathBuilder("<{0}/>", typeof(ElementStructureSource));
-            this.XmlDocument = xmldoc1;
+			XmlDocument xmlDocumentNew = new XmlDocument();
+			xmlDocumentNew.InnerXml = ElementBase.XPathBuilder("<{0}/>", typeof(ElementStructureSource));
+            this.XmlDocument = xmlDocumentNew;
 			this.ElementStructure.Type.ValueNative              = "nav1";
 			this.ElementStructure.Filename.ValueNative          = "WebPage" + fileCounter.ToString() + ".nav";
 			this.ElementStructure.ThemeFilenameSelect.ValueNative      = "Theme Default\\Default.thm";
@@ -689,7 +689,7 @@ namespace HtmlNavigator
 			this.buttonThemeFilename.Size = new System.Drawing.Size(22, 20);
 			this.buttonThemeFilename.TabIndex = 2;
 			this.buttonThemeFilename.Text = "...";
-			this.buttonThemeFilename.Click += new System.EventHandler(this.buttonTemplateDirectory_Click);
+			this.buttonThemeFilename.Click += new System.EventHandler(this.buttonThemeFilename_Click);
 			// 
 			// textBoxThemeFilename
 			// 
@@ -1267,11 +1267,11 @@ namespace HtmlNavigator
         public void NavigatorLoad(string filename)
         {
 			// Load XmlDocument.
-			XmlDocument xmldoc1 = new XmlDocument();
-			try {xmldoc1.Load(filename);}
+			XmlDocument xmlDocumentLoaded = new XmlDocument();
+			try {xmlDocumentLoaded.Load(filename);}
 		    catch (Exception ex) {throw new Exception("Could file not load or file is invalid! (" + ex.Message + ")");}
             // Replacing XmlDocument also replaces ElementStructure and clears the tree.
-            this.XmlDocument = xmldoc1;
+            this.XmlDocument = xmlDocumentLoaded;
 			
 			// Set filename of loaded file, because is differs to Filename.ValueNative.
 			this.ElementStructure.Filename.ValueNative = filename;
@@ -1357,14 +1357,14 @@ namespace HtmlNavigator
         {
             bool retval;
             
-            SaveFileDialog dialog1 = new SaveFileDialog();
-			dialog1.DefaultExt = "nav";
-			dialog1.Filter = "HtmlNavigator (*.nav)|*.nav|All Files (*.*)|*.*";
-			dialog1.Title = "Save As";
-			dialog1.FileName = this.ElementStructure.Filename.ValueEffective;
-			if (dialog1.ShowDialog() == DialogResult.OK)
+            SaveFileDialog saveFileDialog = new SaveFileDialog();
+			saveFileDialog.DefaultExt = "nav";
+			saveFileDialog.Filter = "HtmlNavigator (*.nav)|*.nav|All Files (*.*)|*.*";
+			saveFileDialog.Title = "Save As";
+			saveFileDialog.FileName = this.ElementStructure.Filename.ValueEffective;
+			if (saveFileDialog.ShowDialog() == DialogResult.OK)
 			{
-                retval = this.NavigatorSave(dialog1.FileName);
+                retval = this.NavigatorSave(saveFileDialog.FileName);
 			}
 			else
 			{
@@ -1381,15 +1381,15 @@ namespace HtmlNavigator
         /// </summary>
         private static string DirectoryDestNew(ElementStructureSource elementStructure)
         {
-            int i1 = 0;
-            XmlNodeList lst1;
+            int index = 0;
+            XmlNodeList pages;
             do 
             {
-                i1++;
-               lst1= elementStructure.XmlElement.SelectNodes("//Page[@DirectoryDest='" + "directory" + i1.ToString() + "']");
+                index++;
+               pages= elementStructure.XmlElement.SelectNodes("//Page[@DirectoryDest='" + "directory" + index.ToString() + "']");
             }
-            while (lst1.Count != 0);
-            return "directory" + i1.ToString();
+            while (pages.Count != 0);
+            return "directory" + index.ToString();
         }
         /// <summary>
         /// Same search over the Text attribute. With Title1 taken and Title2 free, "Title2" is
@@ -1397,16 +1397,16 @@ namespace HtmlNavigator
         /// </summary>
         private static string TextNew(ElementStructureSource elementStructure)
         {
-            int i1 = 0;
-            string senText = "Title";
-            XmlNodeList lst1;
+            int index = 0;
+            string textPrefix = "Title";
+            XmlNodeList pages;
             do 
             {
-                i1++;
-                lst1 = elementStructure.XmlElement.SelectNodes("//Page[@Text='" + senText + i1.ToString() + "']");
+                index++;
+                pages = elementStructure.XmlElement.SelectNodes("//Page[@Text='" + textPrefix + index.ToString() + "']");
             }
-            while (lst1.Count != 0);
-            return senText + i1.ToString();
+            while (pages.Count != 0);
+            return textPrefix + index.ToString();
         }
         /// <summary>
         /// The new page is placed relative to elementPageRef, inside that page's parent. Without a
@@ -1624,11 +1624,11 @@ namespace HtmlNavigator
 				}
 				
 				// Looking if Text in Dump has been modified.
-				bool b1 = (textBox != null && textBox.Modified) || (checkBox != null && checkBox.Checked != this.ElementStructure.FtpPasswordSaveFlag.ValueNativeBool);
+				bool changed = (textBox != null && textBox.Modified) || (checkBox != null && checkBox.Checked != this.ElementStructure.FtpPasswordSaveFlag.ValueNativeBool);
 				// A CheckBox has no Modified flag, so it counts as a change when it differs from
 				// the stored flag; closing validates every child, changed or not. Its text stays
 				// empty.
-				if (b1 == true)
+				if (changed == true)
 				{
 					this.Modified = true;
 
@@ -1706,8 +1706,8 @@ namespace HtmlNavigator
 		{
 			if (this.TreeNodeSelected is TreeNodePage)
 			{
-				TreeNodePage elementPage = this.TreeNodeSelected as TreeNodePage;
-				elementPage.ElementPage.ContentFilename.ExecuteFileDialog.Execute();
+				TreeNodePage treeNodePage = this.TreeNodeSelected as TreeNodePage;
+				treeNodePage.ElementPage.ContentFilename.ExecuteFileDialog.Execute();
 				this.Synchronize();
 			}
 		}
@@ -1716,8 +1716,8 @@ namespace HtmlNavigator
 		{
 			if (this.TreeNodeSelected is TreeNodePage)
 			{
-				TreeNodePage elementPage = this.TreeNodeSelected as TreeNodePage;
-				elementPage.ElementPage.ContentFilename.ExecuteDirectoryOpen.Execute();
+				TreeNodePage treeNodePage = this.TreeNodeSelected as TreeNodePage;
+				treeNodePage.ElementPage.ContentFilename.ExecuteDirectoryOpen.Execute();
 				this.Synchronize();
 			}
 		}
@@ -1726,8 +1726,8 @@ namespace HtmlNavigator
 		{
 			if (this.TreeNodeSelected is TreeNodePage)
 			{
-				TreeNodePage elementPage = this.TreeNodeSelected as TreeNodePage;
-				elementPage.ElementPage.ContentFilename.ExecuteFileOpen.Execute();
+				TreeNodePage treeNodePage = this.TreeNodeSelected as TreeNodePage;
+				treeNodePage.ElementPage.ContentFilename.ExecuteFileOpen.Execute();
 				this.Synchronize();
 			}
 		}
@@ -1804,7 +1804,7 @@ namespace HtmlNavigator
 			}
 		}
 
-		private void buttonTemplateDirectory_Click(object sender, System.EventArgs e)
+		private void buttonThemeFilename_Click(object sender, System.EventArgs e)
 		{
 			this.ElementStructure.ThemeFilenameSelect.ExecuteFileDialog.Execute();
 			this.Synchronize();
@@ -1889,10 +1889,10 @@ namespace HtmlNavigator
 			// Auto expand.
 			Point point = new System.Drawing.Point(e.X, e.Y);
 			point = this.treeView.PointToClient(point);
-            TreeNode node1 = this.treeView.GetNodeAt(point);
-			if (node1 != null)
+            TreeNode targetNode = this.treeView.GetNodeAt(point);
+			if (targetNode != null)
 			{
-				node1.Expand();
+				targetNode.Expand();
 			}
 
 			// File drop.
@@ -1900,7 +1900,7 @@ namespace HtmlNavigator
 			{
 			    // Files dropped on a page link to it, shown as Link. Files dropped elsewhere
 			    // create new pages, shown as Copy.
-			    if (node1 is TreeNodePage)
+			    if (targetNode is TreeNodePage)
                 {
 			        e.Effect = DragDropEffects.Link;
                 }
@@ -1915,11 +1915,11 @@ namespace HtmlNavigator
 				TreeNodePage dragTreeNodePage = e.Data.GetData(typeof(TreeNodePage)) as TreeNodePage;
 				if (dragTreeNodePage != null)
 				{
-				    if (node1 is TreeNodePage) 
+				    if (targetNode is TreeNodePage) 
 				    {
     				    // Dropping a node on itself shows no effect, so no DragDrop is raised for
     				    // it.
-    				    if (dragTreeNodePage != node1) {e.Effect = DragDropEffects.Move;}
+    				    if (dragTreeNodePage != targetNode) {e.Effect = DragDropEffects.Move;}
     			    }
     				else
     				{
@@ -1931,12 +1931,12 @@ namespace HtmlNavigator
 			// The selection follows the cursor, and treeView_DragDrop reads TreeNodeSelected as
 			// the drop target. Pages drop relative to the selected node, and a selection of null
 			// means the empty area, which appends at the root.
-			if (this.TreeNodeSelected != node1)
+			if (this.TreeNodeSelected != targetNode)
 			{
-				this.treeView.SelectedNode = node1;
+				this.treeView.SelectedNode = targetNode;
 				// Clearing the selection does not go through AfterSelect, so the page panel is
 				// hidden by this explicit call.
-				if (node1 == null) {this.Synchronize();}
+				if (targetNode == null) {this.Synchronize();}
 			}
 		}
 
@@ -1971,36 +1971,36 @@ namespace HtmlNavigator
 		    }
 			
 			// TreeNode drags.
-			TreeNodePage dragTreeNodePage2 = e.Data.GetData(typeof(TreeNodePage)) as TreeNodePage;
-			if (dragTreeNodePage2 != null)
+			TreeNodePage dragTreeNodePage = e.Data.GetData(typeof(TreeNodePage)) as TreeNodePage;
+			if (dragTreeNodePage != null)
 			{
 				if (this.TreeNodeSelected != null)
 				{
-					applyElementBase = dragTreeNodePage2.ElementPage;
+					applyElementBase = dragTreeNodePage.ElementPage;
 
 					// Check wether we move into his self.
-					bool lb1 = false;
+					bool intoItself = false;
 					// The ancestor::Page axis of the drop target contains the dragged page exactly
 					// when the target lies inside it. Moving it there would detach a subtree into
 					// itself, so this is refused.
-					XmlNodeList lst1 = this.TreeNodeSelected.XmlElement.SelectNodes("ancestor::Page");
-					foreach (XmlNode node1 in lst1)
+					XmlNodeList ancestors = this.TreeNodeSelected.XmlElement.SelectNodes("ancestor::Page");
+					foreach (XmlNode ancestor in ancestors)
 					{
-						if (node1 == dragTreeNodePage2.XmlElement)
+						if (ancestor == dragTreeNodePage.XmlElement)
 						{
-							lb1 = true;
+							intoItself = true;
 							break;
 						}
 					}
-					if (lb1)
+					if (intoItself)
 					{
 						// Error: Can not move Task into his self!
 						MessageBox.Show(Utils.Translate("Drag Drop", "Can not move page into itself!"), "Information", MessageBoxButtons.OK, MessageBoxIcon.Information);
 					}
 					else
 					{
-						Position position1 = WinFormDialogPosition.ShowDialogDirect();
-						if (position1 != Position.None)
+						Position position = WinFormDialogPosition.ShowDialogDirect();
+						if (position != Position.None)
 						{
 							TreeNodePage targetTreeNodePage = this.TreeNodeSelected as TreeNodePage;
 							// Both the tree node and the XML element are detached before
@@ -2008,21 +2008,21 @@ namespace HtmlNavigator
 							// the element relative to the target, and Synchronize rebuilds the
 							// tree from the document. If the position dialog returns None, nothing
 							// moves.
-							dragTreeNodePage2.Remove();
-							dragTreeNodePage2.ElementPage.RemoveXmlElement();
+							dragTreeNodePage.Remove();
+							dragTreeNodePage.ElementPage.RemoveXmlElement();
 							this.Modified = true;
-							switch(position1)
+							switch(position)
 							{
 								case Position.Before:
-									targetTreeNodePage.XmlElement.ParentNode.InsertBefore (dragTreeNodePage2.XmlElement, targetTreeNodePage.XmlElement);
+									targetTreeNodePage.XmlElement.ParentNode.InsertBefore (dragTreeNodePage.XmlElement, targetTreeNodePage.XmlElement);
 									break;
 							
 								case Position.After:
-									targetTreeNodePage.XmlElement.ParentNode.InsertAfter (dragTreeNodePage2.XmlElement, targetTreeNodePage.XmlElement);
+									targetTreeNodePage.XmlElement.ParentNode.InsertAfter (dragTreeNodePage.XmlElement, targetTreeNodePage.XmlElement);
 									break;
 							
 								case Position.Into:
-									targetTreeNodePage.XmlElement.AppendChild(dragTreeNodePage2.XmlElement);
+									targetTreeNodePage.XmlElement.AppendChild(dragTreeNodePage.XmlElement);
 									break;
 							}
 						}
@@ -2030,10 +2030,10 @@ namespace HtmlNavigator
                 }
 				else
 				{
-					dragTreeNodePage2.Remove();
-					dragTreeNodePage2.ElementPage.RemoveXmlElement();
+					dragTreeNodePage.Remove();
+					dragTreeNodePage.ElementPage.RemoveXmlElement();
 					// Dropped on empty tree space, the page moves to the end of the top level.
-					this.ElementStructure.XmlElement.AppendChild(dragTreeNodePage2.XmlElement);
+					this.ElementStructure.XmlElement.AppendChild(dragTreeNodePage.XmlElement);
 					this.Modified = true;
 				}
             }
@@ -2045,10 +2045,10 @@ namespace HtmlNavigator
 			if (applyElementBase != null)
 			{
 				// Select TreeNode.
-		        TreeNodeBase treeNode1 = this.ElementToTreeNode(this.treeView.Nodes, applyElementBase);
-				if (treeNode1 != null)
+		        TreeNodeBase treeNode = this.ElementToTreeNode(this.treeView.Nodes, applyElementBase);
+				if (treeNode != null)
 				{
-		            this.treeView.SelectedNode = treeNode1;
+		            this.treeView.SelectedNode = treeNode;
 				}
 			}
 				
@@ -2146,7 +2146,7 @@ namespace HtmlNavigator
         private void button2_Click(object sender, System.EventArgs e)
         {
             // Requires at least one entry in Themes.
-            ElementTheme elementTheme = (this.ElementStructure.Themes[0] as ElementTheme);
+            ElementTheme elementTheme = this.ElementStructure.Themes[0];
             elementTheme.ExecuteThemeSave.Execute();
         }
 
