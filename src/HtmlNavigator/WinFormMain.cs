@@ -841,13 +841,13 @@ namespace HtmlNavigator
 			{
 				this.richTextBox1.Text += file + "\r\n";
 			}
-			foreach (string directories in System.IO.Directory.GetDirectories(directory))
+			foreach (string subDirectory in System.IO.Directory.GetDirectories(directory))
 			{
 				// Emits the subdirectory relative to the current one, recurses into it, then emits
 				// "CD .." to step back up.
-				string directories2 = Utils.UriRel(directory, directories);
-				this.richTextBox1.Text += @"CD " + (directories2) + "\r\n";
-				this.List(directories);
+				string subDirectoryRelative = Utils.UriRel(directory, subDirectory);
+				this.richTextBox1.Text += @"CD " + subDirectoryRelative + "\r\n";
+				this.List(subDirectory);
 				this.richTextBox1.Text += @"CD .." + "\r\n";
 			}
 		}
